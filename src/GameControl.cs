@@ -145,6 +145,8 @@ public class GameControl : MonoBehaviour {
         levelTxt.text = "Level " + (curLv+1).ToString();
 
         watchCountTotal = PlayerPrefs.GetInt("wctotal");
+        music.value = PlayerPrefs.GetFloat("bgmVolume", music.value);
+        effects.value = PlayerPrefs.GetFloat("effVolume", effects.value);
 
         ItemFactory.CreateItems();
         LocalizationManager.GetInstance.DoLocalization();

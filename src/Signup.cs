@@ -53,7 +53,7 @@ public class Signup : MonoBehaviour {
     }
 
     void Start() {
-
+        StartCoroutine ( GetDate ( ) );
     }
 
     /// <summary>

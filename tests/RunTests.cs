@@ -1,0 +1,130 @@
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class RunTests : SceneTest {
+    // The side code that CreateTrack turned into the object in a floor's side slot.
+    protected static int Code(Transform side) {
+        if (side.childCount == 0)
+            return 0;
+        GameObject go = side.GetChild(0).gameObject;
+        if (go.tag == "Coin" || go.GetComponent<Tresure>() != null)
+            return 1;
+        if (go.GetComponent<WallScript>() != null)
+            return 2;
+        return go.GetComponent<DoorScript>() != null ? 3 : 4;
+    }
+
+    // Leaves only the coins on the track, so that a run goes on untouched.
+    protected void ClearObstacles() {
+        Transform bases = gc.raceTrack.GetChild(0);
+        for (int i = 0; i < bases.childCount; i++)
+            for (int x = 0; x < 4; x++)
+                if (Code(bases.GetChild(i).GetChild(x)) > 1)
+                    Object.DestroyImmediate(bases.GetChild(i).GetChild(x).GetChild(0).gameObject);
+    }
+
+    [Fact]
+    public void BeginBuildsTheLevelAndRunsIt() {
+        PlayerPrefs.SetInt("level", 2);
+        Launch();
+        Do("OnBeginClick");
+        Assert.True(Shown("play"));
+        Transform bases = gc.raceTrack.GetChild(0);
+        Assert.Equal(40, bases.childCount);
+        List<int> codes = new List<int>();
+        for (int z = 0; z < 20; z++)
+            for (int x = 0; x < 4; x++)
+                codes.Add(Code(bases.GetChild(z).GetChild(x)));
+        Assert.Contains(JsonWorker.GetTracks(JsonWorker.levels[2].LvData[0]), t => {
+            for (int z = 0; z < 20; z++)
+                for (int x = 0; x < 4; x++)
+                    if (t.Tracks[z * 5 + 4] == 0 && (t.Tracks[z * 5 + x] > 4 ? 0 : t.Tracks[z * 5 + x]) != codes[z * 4 + x])
+                        return false;
+            return true;
+        });
+        ClearObstacles();
+        float camZ = Camera.main.transform.position.z - gc.player.position.z;
+
+        Wait(1);
+        float pz = gc.player.position.z;
+        Assert.InRange(pz, 4.5f, 5.5f);
+        Assert.Equal(((int)pz).ToString(), gc.clock_new.text);
+        Assert.Equal(pz / 60, gc.progress.fillAmount, 3);
+        Assert.Equal(camZ + pz, Camera.main.transform.position.z, 1);
+        Assert.Equal(38, bases.childCount);
+
+        Wait(1.2f);
+        Assert.Equal(60 - 4, bases.childCount);
+        ClearObstacles();
+        Assert.Equal(0, gc.testbin.transform.childCount);
+        Wait(2);
+        Assert.Equal(1, gc.testbin.transform.childCount);
+        Assert.Equal(GameControl.GameState._Playing, gc.state);
+    }
+
+    [Fact]
+    public void TapTurnsTheTunnelAQuarterWhenNoTurnPlays() {
+        Launch();
+        PlayerPrefs.SetInt("intro", 9);
+        Do("OnBeginClick");
+        ClearObstacles();
+        Do("OnGamingTouch");
+        Assert.True(gc.floorAnim.IsPlaying("rotateCCW1"));
+        Do("OnGamingTouch");
+        Assert.True(gc.floorAnim.IsPlaying("rotateCCW1"));
+        Wait(0.3f);
+        Assert.Equal(90, gc.raceTrack.eulerAngles.z, 1);
+        Do("OnGamingTouch");
+        Wait(0.3f);
+        Assert.Equal(180, gc.raceTrack.eulerAngles.z, 1);
+
+        Wait(2.1f);
+        ClearObstacles();
+        Wait(2);
+        Do("OnGamingTouch");
+        Assert.True(gc.floorAnim.IsPlaying("rotateCW2"));
+        Wait(0.3f);
+        Assert.Equal(90, gc.raceTrack.eulerAngles.z, 1);
+    }
+
+    [Fact]
+    public void PauseContinueAndBackToTheMenu() {
+        Launch();
+        PlayerPrefs.SetInt("intro", 9);
+        Do("OnBeginClick");
+        ClearObstacles();
+        Do("OnPauseClick");
+        Assert.Equal(GameControl.GameState._Pause, gc.state);
+        Assert.True(Shown("pause"));
+        float z = gc.player.position.z;
+        Wait(1);
+        Assert.Equal(z, gc.player.position.z);
+        Do("OnContinueClick");
+        Assert.False(Shown("pause"));
+        Wait(0.5f);
+        Assert.True(gc.player.position.z > z);
+        Do("OnPauseClick", "OnBackClickSimple");
+        Assert.Equal(GameControl.GameState._Preparing, gc.state);
+        Assert.True(Shown("title"));
+        Assert.False(Shown("play"));
+    }
+
+    [Theory]
+    [InlineData("key:Escape")]
+    [InlineData("OnExitClick")]
+    public void EscapeAndExitEndTheProcess(string step) {
+        string dll = Path.Combine(System.AppContext.BaseDirectory, "example.dll");
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + dll + "\" " + step + " wait:1");
+        start.Environment["UNITY_PERSISTENT_DATA_PATH"] = dataPath;
+        start.RedirectStandardOutput = true;
+        Process p = Process.Start(start);
+        string output = p.StandardOutput.ReadToEnd();
+        p.WaitForExit();
+        Assert.StartsWith("launch: state=_Preparing", output);
+        Assert.DoesNotContain("wait:1", output);
+        Assert.NotEqual(0, p.ExitCode);
+    }
+}
