@@ -5,27 +5,6 @@ using UnityEngine;
 using Xunit;
 
 public class RunTests : SceneTest {
-    // The side code that CreateTrack turned into the object in a floor's side slot.
-    protected static int Code(Transform side) {
-        if (side.childCount == 0)
-            return 0;
-        GameObject go = side.GetChild(0).gameObject;
-        if (go.tag == "Coin" || go.GetComponent<Tresure>() != null)
-            return 1;
-        if (go.GetComponent<WallScript>() != null)
-            return 2;
-        return go.GetComponent<DoorScript>() != null ? 3 : 4;
-    }
-
-    // Leaves only the coins on the track, so that a run goes on untouched.
-    protected void ClearObstacles() {
-        Transform bases = gc.raceTrack.GetChild(0);
-        for (int i = 0; i < bases.childCount; i++)
-            for (int x = 0; x < 4; x++)
-                if (Code(bases.GetChild(i).GetChild(x)) > 1)
-                    Object.DestroyImmediate(bases.GetChild(i).GetChild(x).GetChild(0).gameObject);
-    }
-
     [Fact]
     public void BeginBuildsTheLevelAndRunsIt() {
         PlayerPrefs.SetInt("level", 2);

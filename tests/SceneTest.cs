@@ -58,6 +58,43 @@ public abstract class SceneTest : IDisposable {
         return Scene.screens[screen].activeInHierarchy;
     }
 
+    // The side code that CreateTrack turned into the object in a floor's side slot.
+    protected static int Code(Transform side) {
+        if (side.childCount == 0)
+            return 0;
+        GameObject go = side.GetChild(0).gameObject;
+        if (go.tag == "Coin" || go.GetComponent<Tresure>() != null)
+            return 1;
+        if (go.GetComponent<WallScript>() != null)
+            return 2;
+        return go.GetComponent<DoorScript>() != null ? 3 : 4;
+    }
+
+    // Leaves only the coins (and trick walls, when asked) on the track, so that a run goes on untouched.
+    protected void ClearObstacles(bool keepTricks = false) {
+        Transform bases = gc.raceTrack.GetChild(0);
+        for (int i = 0; i < bases.childCount; i++)
+            for (int x = 0; x < 4; x++)
+                if (Code(bases.GetChild(i).GetChild(x)) > 1 && !(keepTricks && bases.GetChild(i).GetChild(x).childCount > 1))
+                    UnityEngine.Object.DestroyImmediate(bases.GetChild(i).GetChild(x).GetChild(0).gameObject);
+    }
+
+    protected Transform Floor(int z) {
+        Transform bases = gc.raceTrack.GetChild(0);
+        for (int i = 0; i < bases.childCount; i++)
+            if (Mathf.RoundToInt(bases.GetChild(i).position.z) == z)
+                return bases.GetChild(i);
+        return null;
+    }
+
+    // Puts a copy of a track element in the side slot that faces the player before any turn.
+    protected T Place<T>(Transform prefab, int z) where T : Component {
+        Transform side = Floor(z).GetChild(0);
+        if (side.childCount > 0)
+            UnityEngine.Object.DestroyImmediate(side.GetChild(0).gameObject);
+        return UnityEngine.Object.Instantiate(prefab, side).GetComponent<T>();
+    }
+
     public void Dispose() {
         Engine.Reset();
         Directory.Delete(dataPath, true);
