@@ -37,6 +37,10 @@ public static class JsonWorker {
     static List<TrackData> tracks;
 
     static JsonWorker() {
+        Load ( );
+    }
+
+    static void Load() {
         levels = JsonMapper.ToObject<List<LevelData>> ( Resources.Load<TextAsset> ( "levels" ).text );
         tracks = JsonMapper.ToObject<List<TrackData>> ( Resources.Load<TextAsset> ( "tracks" ).text );
         string path = Path.Combine ( Application.persistentDataPath , "models.json" );

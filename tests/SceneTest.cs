@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -35,7 +36,7 @@ public abstract class SceneTest : IDisposable {
     // A launch, or a relaunch with what the earlier one saved, as a phone would do it.
     protected GameControl Launch() {
         LocalizationManager.lan = LocalizationManager.Language.en;
-        typeof(JsonWorker).TypeInitializer.Invoke(null, null);
+        typeof(JsonWorker).GetMethod("Load", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
         UnityEngine.Random.InitState(7);
         gc = Program.Launch();
         return gc;
