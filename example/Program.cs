@@ -8,13 +8,17 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 
 public static class Program {
     public const float FrameStep = 1f / 30;
     static Transform button;
+    // The example runs its frames in real time, as a phone would; tests run them at once.
+    static bool bRealTime;
 
     public static int Main(string[] args) {
+        bRealTime = true;
         Launch();
         Console.WriteLine("launch: " + Line());
         foreach (string step in args) {
@@ -30,7 +34,7 @@ public static class Program {
         GameControl gc = Scene.Build();
         button = new GameObject("button").transform;
         Scene.root.SetActive(true);
-        Engine.Step(FrameStep);
+        Frame();
         return gc;
     }
 
@@ -46,7 +50,13 @@ public static class Program {
             object target = dot < 0 ? Scene.gc : Scene.targets[step.Substring(0, dot)];
             Click(target, step.Substring(dot + 1));
         }
+        Frame();
+    }
+
+    static void Frame() {
         Engine.Step(FrameStep);
+        if (bRealTime)
+            Thread.Sleep((int)(FrameStep * 1000));
     }
 
     public static void Click(object target, string handler) {
@@ -59,7 +69,7 @@ public static class Program {
 
     public static void Wait(float seconds) {
         for (float t = 0; t < seconds - FrameStep / 2; t += FrameStep)
-            Engine.Step(FrameStep);
+            Frame();
     }
 
     public static string Line() {
