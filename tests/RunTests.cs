@@ -98,6 +98,7 @@ public class RunTests : SceneTest {
         string dll = Path.Combine(System.AppContext.BaseDirectory, "example.dll");
         ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + dll + "\" " + step + " wait:1");
         start.Environment["UNITY_PERSISTENT_DATA_PATH"] = dataPath;
+        start.Environment["http_proxy"] = "http://127.0.0.1:" + ProxyPort;
         start.RedirectStandardOutput = true;
         Process p = Process.Start(start);
         string output = p.StandardOutput.ReadToEnd();
