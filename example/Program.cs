@@ -4,12 +4,14 @@
 //   TARGET.NAME      a handler of another scene component, e.g. shopslot2.OnShopSlotClick, shop.OnPurchaseClick
 //   wait:SECONDS     runs the frames of that many seconds
 //   key:KEY          presses a key for one frame, e.g. key:Escape
+//   SLIDER=VALUE     moves the music or effects slider to a value, as a drag would, e.g. music=0.3
 using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Program {
     public const float FrameStep = 1f / 30;
@@ -45,6 +47,9 @@ public static class Program {
         }
         if (step.StartsWith("key:")) {
             Input.PressKey(Enum.Parse<KeyCode>(step.Substring(4)));
+        } else if (step.Contains('=')) {
+            string[] pair = step.Split('=');
+            ((Slider)Scene.targets[pair[0]]).value = float.Parse(pair[1], CultureInfo.InvariantCulture);
         } else {
             int dot = step.IndexOf('.');
             object target = dot < 0 ? Scene.gc : Scene.targets[step.Substring(0, dot)];
@@ -75,7 +80,7 @@ public static class Program {
     public static string Line() {
         GameControl gc = Scene.gc;
         string shown = string.Join(",", Scene.screens.Where(s => s.Value.activeInHierarchy).Select(s => s.Key));
-        return string.Format(CultureInfo.InvariantCulture, "state={0} screens={1} coins={2} level={3} z={4:0.00} clock={5}",
-            gc.state, shown, gc.coinNum, gc.curLv + 1, gc.player.position.z, gc.clock_new.text);
+        return string.Format(CultureInfo.InvariantCulture, "state={0} screens={1} coins={2} level={3} z={4:0.00} clock={5} music={6:0.##} effects={7:0.##}",
+            gc.state, shown, gc.coinNum, gc.curLv + 1, gc.player.position.z, gc.clock_new.text, gc.music.value, gc.effects.value);
     }
 }

@@ -233,6 +233,8 @@ public static class Scene {
         gc.music.value = 0.5f;
         gc.effects = Go("effectSlider", sett).AddComponent<Slider>();
         gc.effects.value = 1;
+        targets["music"] = gc.music;
+        targets["effects"] = gc.effects;
         gc.settLan = Go("languages", sett, false);
         gc.uiSettingNew = Go("pause", canvas, false);
 
@@ -329,7 +331,7 @@ public static class Scene {
         GameObject signPanel = Go("sign", canvas, false);
         Signup sign = signPanel.AddComponent<Signup>();
         sign.panel = signPanel;
-        sign.back = Go("back", signPanel.transform).AddComponent<Button>();
+        sign.back = Go("signback", signPanel.transform, false).AddComponent<Button>();
         sign.goldPos = Go("goldPos", canvas).transform;
         sign.charPos = Go("charPos", canvas).transform;
         sign.InvPos = Go("invPos", canvas).transform;
@@ -370,7 +372,7 @@ public static class Scene {
         gc.theme4sp = Sps("theme4_", 2);
 
         string[] shown = { "title", "play", "pause", "setting", "languages", "dying", "win", "lost", "watch", "reju",
-            "intro", "turnBG", "shop", "inventroy", "wheel", "sign", "choosing" };
+            "intro", "turnBG", "shop", "inventroy", "wheel", "sign", "signback", "choosing" };
         foreach (string name in shown)
             screens[name] = FindDeep(canvas, name);
     }

@@ -31,7 +31,7 @@ public class PlayerScript : MonoBehaviour {
         RaycastHit[] hits = Physics.RaycastAll ( new Ray ( transform.position , Vector3.forward ) , trickReach );
         foreach (RaycastHit hit in hits) {
             WallScript w = hit.collider.GetComponent<WallScript> ( );
-            if (w != null && w.type == WallScript.WallType._Trick && w.showTrickNum != null) {
+            if (w != null && w.type == WallScript.WallType._Trick && w.showTrickNum != null && !w.showTrickNum.activeSelf) {
                 trickNumWalls.Clear ( );
                 Transform floor = w.transform.parent.parent;
                 for (int i = 0; i < 4; i++) {

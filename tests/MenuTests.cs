@@ -34,9 +34,7 @@ public class MenuTests : SceneTest {
         Assert.Equal("On", gc.settmusic.text);
         Assert.Equal(0, gc.effectSource.volume);
         Assert.Equal("Off", gc.settsound.text);
-        gc.music.value = 0.3f;
-        gc.effects.value = 0.6f;
-        Wait(0.1f);
+        Do("music=0.3", "effects=0.6");
         Assert.Equal(0.3f, gc.bgmSource.volume);
 
         Do("OnSettLanClick");

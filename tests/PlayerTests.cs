@@ -194,21 +194,28 @@ public class PlayerTests : SceneTest {
     [InlineData(1, GameControl.GameState._Dying)]
     public void TrickWallsShrinkAfterEnoughTaps(int tapsShort, GameControl.GameState after) {
         Begin(JsonWorker.levels.FindIndex(l => l.LvData[1] == 2), true);
-        int z = 20;
-        while (Floor(z).GetChild(0).childCount < 2)
-            z++;
-        while (!Player.bStartPlayTrick)
-            Wait(0.1f);
-        WallScript wall = Floor(z).GetChild(0).GetChild(0).GetComponent<WallScript>();
-        Assert.True(wall.showTrickNum.activeSelf);
-        Assert.Equal(4, Player.trickNumWalls.Count);
-        for (int i = wall.trickNum; i > tapsShort; i--) {
-            Do("OnGamingTouch");
-            Wait(0.25f);
+        // Level 30's second and third tracks each hold a trick floor: both are passed in one run.
+        for (int z = 20, passed = 0; passed < 2 - tapsShort; z++) {
+            if (z == 40) {
+                Wait((31 - gc.player.position.z) / 5);
+                ClearObstacles(true);
+            }
+            if (Floor(z).GetChild(0).childCount < 2)
+                continue;
+            while (!Player.bStartPlayTrick)
+                Wait(0.1f);
+            WallScript wall = Floor(z).GetChild(0).GetChild(0).GetComponent<WallScript>();
+            Assert.True(wall.showTrickNum.activeSelf);
+            Assert.Equal(4, Player.trickNumWalls.Count);
+            for (int i = wall.trickNum; i > tapsShort; i--) {
+                Do("OnGamingTouch");
+                Wait(0.25f);
+            }
+            Wait((z + 1 - gc.player.position.z) / 5);
+            Assert.Equal(after, gc.state);
+            Assert.Equal(tapsShort == 0, wall == null);
+            passed++;
         }
-        Wait((z + 1 - gc.player.position.z) / 5);
-        Assert.Equal(after, gc.state);
-        Assert.Equal(tapsShort == 0, wall == null);
     }
 
     bool Page(int page) {

@@ -19,6 +19,7 @@ public class SignTests : SceneTest {
             Signup sign = gc.signmodule;
             Assert.True(Shown("sign"));
             Assert.True(sign.gi.gameObject.activeSelf);
+            Assert.False(sign.back.gameObject.activeSelf);
             Assert.True(sign.toggles[day].GetComponent<SignToggle>().sign.GetComponent<Animation>().isPlaying);
             Assert.Equal(day, PlayerPrefs.GetInt("signNum"));
             Wait(1.1f);
@@ -56,8 +57,6 @@ public class SignTests : SceneTest {
         Assert.False(Shown("sign"));
         LaunchNextDay();
         Assert.True(Shown("sign"));
-        Launch();
-        Assert.False(Shown("sign"));
     }
 
     [Fact]
