@@ -1,5 +1,5 @@
 // The host's part: builds in code what the game's scene and prefabs would hold, with blank
-// placeholders for all art, sound and fonts, and the values that the inspector would hold.
+// placeholders for all art and sound, and the values that the inspector would hold.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -193,8 +193,6 @@ public static class Scene {
         gc.coineffSource = audio.AddComponent<AudioSource>();
 
         gc.dropInterval = 0.5f;
-        gc.rotChangeRate = 20;
-        gc.fonts = new Font[] { new Font(), new Font() };
 
         BuildUI(Go("canvas", r).transform);
         BuildStage(r);
@@ -216,8 +214,6 @@ public static class Scene {
         gc.levelTxt = Txt("level", canvas);
         gc.coinTxt = Txt("coin", canvas);
         gc.coinTxt_cho = Txt("coin_cho", canvas);
-        gc.testVatxt = Txt("testVa", canvas);
-        gc.testIatxt = Txt("testIa", canvas);
         gc.uiChoosing = Go("choosing", canvas);
         gc.testbin = Go("testbin", canvas.parent);
 
@@ -332,7 +328,6 @@ public static class Scene {
         Signup sign = signPanel.AddComponent<Signup>();
         sign.panel = signPanel;
         sign.back = Go("signback", signPanel.transform, false).AddComponent<Button>();
-        sign.goldPos = Go("goldPos", canvas).transform;
         sign.charPos = Go("charPos", canvas).transform;
         sign.InvPos = Go("invPos", canvas).transform;
         sign.charPos.localPosition = new Vector3(-200, 300, 0);
@@ -391,7 +386,7 @@ public static class Scene {
         cs.playerModels = new GameObject[6];
         for (int i = 0; i < 6; i++)
             cs.playerModels[i] = Model("model" + i, prefabs);
-        Instantiate(cs.playerModels[0], Go("modelHolder", gc.player).transform);
+        Object.Instantiate(cs.playerModels[0], Go("modelHolder", gc.player).transform);
         cs.slots = new Transform[5];
         bs.slots = new SpriteRenderer[5];
         bs.bannerTexes = new Sprite[5];
@@ -403,7 +398,7 @@ public static class Scene {
             SlotScript ss = slot.gameObject.AddComponent<SlotScript>();
             ss.cs = cs;
             ss.bs = bs;
-            Instantiate(cs.playerModels[cs.modNum[i]], slot);
+            Object.Instantiate(cs.playerModels[cs.modNum[i]], slot);
             Go("lock", slot);
             cs.slots[i] = slot;
             GameObject ban = Go("banner" + i, bs.transform);
@@ -416,10 +411,6 @@ public static class Scene {
         }
         targets["choose"] = cs;
         targets["banner"] = bs;
-    }
-
-    static GameObject Instantiate(GameObject original, Transform parent) {
-        return Object.Instantiate(original, parent);
     }
 
     static GameObject FindDeep(Transform t, string name) {

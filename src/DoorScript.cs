@@ -23,7 +23,6 @@ public class DoorScript : MonoBehaviour {
     IEnumerator WaitStageEnd(PlayerScript ps) {
         while (GameControl.instance.turnBG.activeSelf)
             yield return null;
-        if (ps.state == PlayerScript.PlayerState._Trans)
-            ps.state = PlayerScript.PlayerState._Normal;
+        ps.state = PlayerScript.PlayerState._Normal;
     }
 }

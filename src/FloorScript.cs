@@ -20,7 +20,7 @@ public class FloorScript : MonoBehaviour {
         Destroy ( gameObject , 2.0f );
 
         PlayerScript ps = GameControl.instance.player.GetComponent<PlayerScript> ( );
-        if (Mathf.Abs ( ps.transform.position.z - transform.position.z ) < 0.5f && ps.state != PlayerScript.PlayerState._Dead) {
+        if (Mathf.Abs ( ps.transform.position.z - transform.position.z ) < 0.5f) {
             ps.Die ( );
             ps.GetComponent<Rigidbody> ( ).velocity = new Vector3 ( 0 , -fallSpeed , 0 );
         }

@@ -11,8 +11,6 @@ public class Inventroy : MonoBehaviour {
     // Sprite by item ID; index 0 is unused.
     public Sprite[] itemimgs;
 
-    public int chosenid = -1;
-
     public GameObject ui_chosen;
     public Image chosen_img;
     public Text chosen_name;
@@ -35,8 +33,6 @@ public class Inventroy : MonoBehaviour {
         Slot slot = slots.Find ( s => s.itemID == id );
         if (slot == null) {
             slot = slots.Find ( s => s.itemID == 0 );
-            if (slot == null)
-                return;
             slot.itemID = id;
             slot.num = 0;
         }
@@ -46,8 +42,6 @@ public class Inventroy : MonoBehaviour {
 
     public void UseItem(int id) {
         Slot slot = slots.Find ( s => s.itemID == id );
-        if (slot == null)
-            return;
         if (--slot.num <= 0) {
             slot.itemID = 0;
             slot.num = 0;
@@ -92,7 +86,6 @@ public class Inventroy : MonoBehaviour {
                     haveChosen++;
                     // Child 0 of the slot's grandparent is the highlight for the chosen slot.
                     slots[i].transform.parent.parent.GetChild ( 0 ).gameObject.SetActive ( true );
-                    chosenid = slots[i].itemID;
                     chosen_img.sprite = slots[i].img.sprite;
                     chosen_name.text = tem.name;
                     chosen_des.text = tem.intro;
@@ -111,10 +104,8 @@ public class Inventroy : MonoBehaviour {
                 slots[i].transform.parent.parent.GetChild ( 0 ).gameObject.SetActive ( false );
             }
         }
-        if (haveChosen == 0) {
-            chosenid = -1;
+        if (haveChosen == 0)
             ui_chosen.SetActive ( false );
-        }
     }
 
     public void OnBackClick() {

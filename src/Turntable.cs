@@ -43,7 +43,7 @@ public class Turntable : MonoBehaviour {
 
     public void OnDrawClick() {
         GameControl gc = GameControl.instance;
-        if (drawTimesToday >= 5 || !but.interactable)
+        if (!but.interactable)
             return;
         gc.PlayButtonAu ( );
         int k = Random.Range ( 0 , prizeIds.Length );

@@ -108,11 +108,11 @@ public class MenuTests : SceneTest {
         gc.inventroy.AddItem(5, 1);
         Do("OnMenuInventroyClick");
         Assert.True(Shown("inventroy"));
-        Assert.Equal(4, gc.inventroy.chosenid);
+        Assert.Equal(ItemFactory.GetItem(4).name, gc.inventroy.chosen_name.text);
         Do("invslot1.OnSlotClick");
-        Assert.Equal(5, gc.inventroy.chosenid);
+        Assert.Equal(ItemFactory.GetItem(5).name, gc.inventroy.chosen_name.text);
         Do("invslot1.OnSlotClick");
-        Assert.Equal(-1, gc.inventroy.chosenid);
+        Assert.False(gc.inventroy.ui_chosen.activeSelf);
 
         Do("invslot0.OnEquipClick");
         Assert.Equal(4, Player.equipped.id);

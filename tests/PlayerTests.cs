@@ -2,16 +2,6 @@ using UnityEngine;
 using Xunit;
 
 public class PlayerTests : SceneTest {
-    // Starts a run of the saved level with the tutorial done and nothing but coins on the track.
-    void Begin(int level = 0, bool keepTricks = false) {
-        PlayerPrefs.SetInt("level", level);
-        PlayerPrefs.SetInt("intro", 9);
-        PlayerPrefs.SetString("signData", System.DateTime.Today.ToString());
-        Launch();
-        Do("OnBeginClick");
-        ClearObstacles(keepTricks);
-    }
-
     void DieOnAWall() {
         Place<WallScript>(gc.walls[0], 6);
         Wait(1.3f);
@@ -51,11 +41,8 @@ public class PlayerTests : SceneTest {
 
     [Fact]
     public void TheReviveItemRetriesOnceThenGivesWayToTheVideo() {
-        PlayerPrefs.SetInt("intro", 9);
-        Launch();
+        Begin();
         gc.inventroy.AddItem(1, 2);
-        Do("OnBeginClick");
-        ClearObstacles();
         DieOnAWall();
         Assert.True(Shown("reju"));
         Assert.False(Shown("watch"));

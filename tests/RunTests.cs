@@ -46,10 +46,7 @@ public class RunTests : SceneTest {
 
     [Fact]
     public void TapTurnsTheTunnelAQuarterWhenNoTurnPlays() {
-        Launch();
-        PlayerPrefs.SetInt("intro", 9);
-        Do("OnBeginClick");
-        ClearObstacles();
+        Begin();
         Do("OnGamingTouch");
         Assert.True(gc.floorAnim.IsPlaying("rotateCCW1"));
         Do("OnGamingTouch");
@@ -71,10 +68,7 @@ public class RunTests : SceneTest {
 
     [Fact]
     public void PauseContinueAndBackToTheMenu() {
-        Launch();
-        PlayerPrefs.SetInt("intro", 9);
-        Do("OnBeginClick");
-        ClearObstacles();
+        Begin();
         Do("OnPauseClick");
         Assert.Equal(GameControl.GameState._Pause, gc.state);
         Assert.True(Shown("pause"));

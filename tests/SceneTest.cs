@@ -42,6 +42,16 @@ public abstract class SceneTest : IDisposable {
         return gc;
     }
 
+    // Starts a run of the saved level with the tutorial done and nothing but coins on the track.
+    protected void Begin(int level = 0, bool keepTricks = false) {
+        PlayerPrefs.SetInt("level", level);
+        PlayerPrefs.SetInt("intro", 9);
+        PlayerPrefs.SetString("signData", DateTime.Today.ToString());
+        Launch();
+        Do("OnBeginClick");
+        ClearObstacles(keepTricks);
+    }
+
     protected void Do(params string[] steps) {
         foreach (string step in steps)
             Program.Do(step);

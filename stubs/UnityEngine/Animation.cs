@@ -9,7 +9,6 @@ public class AnimationClip : Object {
     public float length;
     public Quaternion? endLocalRotation;
     public string endMessage;
-    public WrapMode wrapMode;
 }
 
 public class Animation : Behaviour {
@@ -22,10 +21,6 @@ public class Animation : Behaviour {
     public bool isPlaying => cur != null;
 
     public void AddClip(AnimationClip c, string newName) {
-        if (c.name != newName) {
-            c = Instantiate(c);
-            c.name = newName;
-        }
         clips.RemoveAll(x => x.name == newName);
         clips.Add(c);
         if (clip == null)
@@ -42,7 +37,6 @@ public class Animation : Behaviour {
         from = transform.localRotation;
         return true;
     }
-    public void Stop() { cur = null; }
     public bool IsPlaying(string name) => cur != null && cur.name == name;
 
     internal void Advance() {
@@ -50,7 +44,7 @@ public class Animation : Behaviour {
             return;
         AnimationClip c = cur;
         t += Time.deltaTime;
-        WrapMode w = c.wrapMode != WrapMode.Default ? c.wrapMode : wrapMode;
+        WrapMode w = wrapMode;
         float f = c.length > 0 ? t / c.length : 1;
         if (w == WrapMode.Loop || w == WrapMode.PingPong) {
             f %= 1;
@@ -72,12 +66,6 @@ public class Animation : Behaviour {
 public class Animator : Behaviour {
     Dictionary<string, bool> bools = new Dictionary<string, bool>();
     Dictionary<string, int> ints = new Dictionary<string, int>();
-    Dictionary<string, float> floats = new Dictionary<string, float>();
     public void SetBool(string name, bool value) { bools[name] = value; }
-    public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
     public void SetInteger(string name, int value) { ints[name] = value; }
-    public int GetInteger(string name) { int v; ints.TryGetValue(name, out v); return v; }
-    public void SetFloat(string name, float value) { floats[name] = value; }
-    public float GetFloat(string name) { float v; floats.TryGetValue(name, out v); return v; }
-    public void SetTrigger(string name) { bools[name] = true; }
 }

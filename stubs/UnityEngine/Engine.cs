@@ -23,7 +23,6 @@ public static class Engine {
     static Engine() { Reset(); }
 
     public static void Step(float seconds) {
-        Time.unscaledDeltaTime = seconds;
         Time.deltaTime = seconds * Time.timeScale;
         time += Time.deltaTime;
         Time.frameCount++;
@@ -72,7 +71,7 @@ public static class Engine {
         layers = new string[32];
         layers[0] = "Default";
         layers[5] = "UI";
-        time = Time.deltaTime = Time.unscaledDeltaTime = Time.frameCount = 0;
+        time = Time.deltaTime = Time.frameCount = 0;
         Time.timeScale = 1;
         Input.keys.Clear();
         PlayerPrefs.prefs = null;
@@ -109,7 +108,8 @@ public static class Engine {
         bool on = act && mb.enabled && mb.awoken && !mb.destroyed;
         if (on != mb.isOn) {
             mb.isOn = on;
-            Call(mb, on ? "OnEnable" : "OnDisable", null, out _);
+            if (on)
+                Call(mb, "OnEnable", null, out _);
         }
         if (!act && mb.awoken)
             mb.StopAllCoroutines();
@@ -141,12 +141,7 @@ public static class Engine {
         if (c.destroyed)
             return;
         if (c is MonoBehaviour mb) {
-            if (mb.isOn) {
-                mb.isOn = false;
-                Call(mb, "OnDisable", null, out _);
-            }
-            if (mb.awoken)
-                Call(mb, "OnDestroy", null, out _);
+            mb.isOn = false;
             mb.StopAllCoroutines();
         }
         c.destroyed = true;
@@ -183,16 +178,13 @@ public static class Engine {
 
 public static class Time {
     public static float deltaTime { get; internal set; }
-    public static float unscaledDeltaTime { get; internal set; }
     public static float timeScale { get; set; } = 1;
-    public static float time => (float)Engine.time;
     public static int frameCount { get; internal set; }
 }
 
 public static class Input {
     internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
     public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-    public static bool GetKey(KeyCode key) => keys.Contains(key);
     public static void PressKey(KeyCode key) { keys.Add(key); }
 }
 
@@ -210,12 +202,10 @@ public static class Application {
             return p;
         }
     }
-    public static void Quit() { Environment.Exit(0); }
 }
 
 public static class Debug {
     public static void Log(object message) { Console.Error.WriteLine(message); }
-    public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
     public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
     public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
 }

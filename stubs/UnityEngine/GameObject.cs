@@ -33,40 +33,10 @@ public sealed class GameObject : Object {
         Engine.Refresh(this);
     }
 
-    public bool CompareTag(string t) => tag == t;
-
     public T GetComponent<T>() {
         foreach (Component c in components)
             if (c is T r && !c.destroyed)
                 return r;
-        return default(T);
-    }
-
-    public T[] GetComponents<T>() {
-        var l = new List<T>();
-        foreach (Component c in components)
-            if (c is T r && !c.destroyed)
-                l.Add(r);
-        return l.ToArray();
-    }
-
-    public T GetComponentInChildren<T>() {
-        if (!activeInHierarchy)
-            return default(T);
-        return Search<T>(this);
-    }
-
-    static T Search<T>(GameObject go) {
-        T r = go.GetComponent<T>();
-        if (r != null)
-            return r;
-        foreach (Transform ch in go.transform.children) {
-            if (!ch.gameObject.activeSelf || ch.destroyed)
-                continue;
-            r = Search<T>(ch.gameObject);
-            if (r != null)
-                return r;
-        }
         return default(T);
     }
 
@@ -97,7 +67,5 @@ public class Component : Object {
     public override string name { get { return go.name; } set { go.name = value; } }
     public string tag { get { return go.tag; } set { go.tag = value; } }
     public T GetComponent<T>() => go.GetComponent<T>();
-    public T[] GetComponents<T>() => go.GetComponents<T>();
-    public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
     public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
 }

@@ -1,6 +1,5 @@
 // Part of the plain Unity engine stand-in: not Unity, only what the scripts call.
 using System;
-using System.Globalization;
 using N = System.Numerics;
 
 namespace UnityEngine;
@@ -8,16 +7,12 @@ namespace UnityEngine;
 public struct Vector3 {
     public float x, y, z;
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-    public Vector3(float x, float y) : this(x, y, 0) { }
 
     public static Vector3 zero => new Vector3(0, 0, 0);
     public static Vector3 one => new Vector3(1, 1, 1);
     public static Vector3 up => new Vector3(0, 1, 0);
-    public static Vector3 down => new Vector3(0, -1, 0);
     public static Vector3 forward => new Vector3(0, 0, 1);
-    public static Vector3 back => new Vector3(0, 0, -1);
     public static Vector3 right => new Vector3(1, 0, 0);
-    public static Vector3 left => new Vector3(-1, 0, 0);
 
     public float sqrMagnitude => x * x + y * y + z * z;
     public float magnitude => (float)Math.Sqrt(sqrMagnitude);
@@ -31,19 +26,12 @@ public struct Vector3 {
     public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
     public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
     public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-    public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
 
     public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
     public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
     public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
-}
-
-public struct Vector2 {
-    public float x, y;
-    public Vector2(float x, float y) { this.x = x; this.y = y; }
-    public static Vector2 zero => new Vector2(0, 0);
 }
 
 // Unity's conventions: degrees, Euler order z, then x, then y.
@@ -70,10 +58,6 @@ public struct Quaternion {
     public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
     public static Quaternion Inverse(Quaternion q) => Q(N.Quaternion.Inverse(Num(q)));
     public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => Q(N.Quaternion.Normalize(N.Quaternion.Slerp(Num(a), Num(b), Mathf.Clamp01(t))));
-    public static float Angle(Quaternion a, Quaternion b) {
-        float d = Math.Min(Math.Abs(N.Quaternion.Dot(Num(a), Num(b))), 1);
-        return d > 0.999999f ? 0 : (float)(Math.Acos(d) * 2) * Mathf.Rad2Deg;
-    }
 
     public Vector3 eulerAngles {
         get {
@@ -86,7 +70,6 @@ public struct Quaternion {
                 ey = Math.Atan2(2 * (w * y - x * z), 1 - 2 * (y * y + z * z));
             return new Vector3(Deg(ex), Deg(ey), Deg(ez));
         }
-        set { this = Euler(value); }
     }
     static float Deg(double r) {
         double d = (r * 180 / Math.PI + 360) % 360;
@@ -110,42 +93,22 @@ public struct Color {
     public float r, g, b, a;
     public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
     public static Color white => new Color(1, 1, 1);
-    public static Color black => new Color(0, 0, 0);
     public static Color grey => new Color(0.5f, 0.5f, 0.5f);
-    public static Color gray => grey;
-    public static Color red => new Color(1, 0, 0);
-    public static Color green => new Color(0, 1, 0);
-    public static Color clear => new Color(0, 0, 0, 0);
-    public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
-    public static bool operator !=(Color x, Color y) => !(x == y);
 }
 
 public static class Mathf {
     public const float PI = (float)Math.PI, Deg2Rad = PI / 180, Rad2Deg = 180 / PI;
     public static float Abs(float f) => Math.Abs(f);
-    public static float Min(float a, float b) => Math.Min(a, b);
-    public static int Min(int a, int b) => Math.Min(a, b);
-    public static float Max(float a, float b) => Math.Max(a, b);
-    public static int Max(int a, int b) => Math.Max(a, b);
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
     public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => Clamp(v, 0, 1);
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static float Sin(float f) => (float)Math.Sin(f);
-    public static float Cos(float f) => (float)Math.Cos(f);
-    public static float Sqrt(float f) => (float)Math.Sqrt(f);
-    public static float Round(float f) => (float)Math.Round(f);
     public static int RoundToInt(float f) => (int)Math.Round(f);
-    public static int FloorToInt(float f) => (int)Math.Floor(f);
-    public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1e-44f);
 }
 
 public static class Random {
     static System.Random rnd = new System.Random();
     public static void InitState(int seed) { rnd = new System.Random(seed); }
     public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : rnd.Next(minInclusive, maxExclusive);
-    public static float Range(float min, float max) => min + (max - min) * value;
-    public static float value => (float)rnd.NextDouble();
 }
 
 public struct Keyframe {

@@ -2,11 +2,7 @@
 using System;
 
 namespace UnityEngine;
-public enum KeyCode {
-    None, Escape, Space, Return, LeftArrow, RightArrow, UpArrow, DownArrow, Mouse0,
-    Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-    A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
-}
+public enum KeyCode { None, Escape }
 
 public class Camera : Behaviour {
     public int cullingMask = -1;
@@ -32,7 +28,6 @@ public class Camera : Behaviour {
 
 public class Light : Behaviour {
     public float intensity = 1;
-    public Color color = Color.white;
 }
 
 public static class RenderSettings {
@@ -41,7 +36,6 @@ public static class RenderSettings {
 
 public struct LayerMask {
     public static int NameToLayer(string layerName) => Array.IndexOf(Engine.layers, layerName);
-    public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? Engine.layers[layer] ?? "" : "";
 }
 
 public class AudioClip : Object { }
@@ -55,17 +49,14 @@ public class Material : Object {
 public class AudioSource : Behaviour {
     public AudioClip clip;
     public float volume = 1;
-    public bool loop;
-    public bool isPlaying { get; private set; }
-    public void Play() { isPlaying = true; }
-    public void Pause() { isPlaying = false; }
-    public void UnPause() { isPlaying = true; }
-    public void Stop() { isPlaying = false; }
+    public void Play() { }
+    public void Pause() { }
+    public void UnPause() { }
+    public void Stop() { }
 }
 
 public class SpriteRenderer : Component {
     public Sprite sprite;
-    public Color color = Color.white;
 }
 
 public class MeshRenderer : Component {
@@ -74,7 +65,6 @@ public class MeshRenderer : Component {
 
 public class ParticleSystem : Component {
     public bool isPlaying { get; private set; }
-    public void Play() { isPlaying = true; }
     public void Play(bool withChildren) { isPlaying = true; }
     public void Stop() { isPlaying = false; }
 }

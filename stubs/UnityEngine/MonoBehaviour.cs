@@ -16,7 +16,6 @@ public class Behaviour : Component {
                 Engine.Sync(mb, gameObject.activeInHierarchy);
         }
     }
-    public bool isActiveAndEnabled => on && gameObject.activeInHierarchy;
 }
 
 public class YieldInstruction { }
@@ -39,8 +38,6 @@ public sealed class Coroutine : YieldInstruction {
             return Engine.time >= until - 1e-6;
         if (wait is WWW w)
             return w.isDone;
-        if (wait is Coroutine c)
-            return c.done;
         return true;
     }
 
@@ -100,16 +97,9 @@ public class MonoBehaviour : Behaviour {
         return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null));
     }
 
-    public void StopCoroutine(Coroutine routine) {
-        if (routine != null)
-            routine.done = true;
-    }
-
     public void StopAllCoroutines() {
         foreach (Coroutine c in Engine.coroutines)
             if (ReferenceEquals(c.owner, this))
                 c.done = true;
     }
-
-    public static void print(object message) { Debug.Log(message); }
 }

@@ -5,13 +5,10 @@ using System.Collections.Generic;
 namespace UnityEngine;
 public class Rigidbody : Component {
     public Vector3 velocity;
-    public bool isKinematic;
-    public bool useGravity = true;
 }
 
 public class Collider : Component {
     public bool enabled = true;
-    public bool isTrigger;
     public Rigidbody attachedRigidbody {
         get {
             for (Transform t = transform; t != null; t = t.parentT) {
@@ -42,14 +39,10 @@ public class SphereCollider : Collider {
 public struct Ray {
     public Vector3 origin, direction;
     public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-    public Vector3 GetPoint(float distance) => origin + direction * distance;
 }
 
 public struct RaycastHit {
     public Collider collider;
-    public Vector3 point;
-    public float distance;
-    public Transform transform => collider == null ? null : collider.transform;
 }
 
 public static class Physics {
@@ -64,7 +57,7 @@ public static class Physics {
         var pos = live.ConvertAll(c => c.Center);
         var rbs = live.ConvertAll(c => c.attachedRigidbody);
         var now = new Dictionary<long, Collider[]>();
-        var events = new List<(Collider[], string)>();
+        var events = new List<Collider[]>();
         for (int i = 0; i < live.Count; i++)
             for (int j = 0; j < live.Count && (object)rbs[i] != null; j++) {
                 Collider a = live[i], b = live[j];
@@ -74,23 +67,20 @@ public static class Physics {
                     continue;
                 now[key] = new[] { a, b };
                 if (!contacts.ContainsKey(key))
-                    events.Add((now[key], "OnTriggerEnter"));
+                    events.Add(now[key]);
             }
-        foreach (var kv in contacts)
-            if (!now.ContainsKey(kv.Key))
-                events.Add((kv.Value, "OnTriggerExit"));
         contacts = now;
-        foreach (var (p, message) in events) {
-            Send(p[0], p[1], message);
-            Send(p[1], p[0], message);
+        foreach (Collider[] p in events) {
+            Send(p[0], p[1]);
+            Send(p[1], p[0]);
         }
     }
 
-    static void Send(Collider to, Collider other, string message) {
+    static void Send(Collider to, Collider other) {
         if (!to.destroyed && to.go.activeInHierarchy)
             foreach (Component c in to.go.components.ToArray())
                 if (c is MonoBehaviour mb)
-                    Engine.Call(mb, message, other, out _);
+                    Engine.Call(mb, "OnTriggerEnter", other, out _);
     }
 
     public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) {
@@ -106,8 +96,7 @@ public static class Physics {
             float t0 = t - (float)Math.Sqrt(r * r - d2);
             if (t0 > maxDistance || t + (t - t0) < 0)
                 continue;
-            t0 = Math.Max(t0, 0);
-            hits.Add(new RaycastHit { collider = c, distance = t0, point = ray.GetPoint(t0) });
+            hits.Add(new RaycastHit { collider = c });
         }
         return hits.ToArray();
     }

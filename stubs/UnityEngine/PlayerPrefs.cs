@@ -51,10 +51,6 @@ public static class PlayerPrefs {
         if (Prefs.Remove(key))
             Save();
     }
-    public static void DeleteAll() {
-        Prefs.Clear();
-        Save();
-    }
     public static void Save() {
         var p = Prefs;
         Directory.CreateDirectory(dir);

@@ -9,8 +9,6 @@ public class TextAsset : Object {
 }
 
 public static class Resources {
-    public static Object Load(string path) => Load<Object>(path);
-
     // A registered asset of that name, else for text the file Resources/<path>.json beside the program.
     public static T Load<T>(string path) where T : Object {
         Object o;

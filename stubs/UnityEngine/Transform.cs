@@ -52,22 +52,6 @@ public sealed class Transform : Component {
         l.Insert(Mathf.Clamp(index, 0, l.Count), this);
     }
 
-    public Transform Find(string path) {
-        Transform t = this;
-        foreach (string part in path.Split('/')) {
-            Transform found = null;
-            foreach (Transform c in t.children)
-                if (c.name == part && !c.destroyed) {
-                    found = c;
-                    break;
-                }
-            if (found == null)
-                return null;
-            t = found;
-        }
-        return t;
-    }
-
     public Vector3 localPosition { get { return lp; } set { lp = value; } }
     public Quaternion localRotation { get { return lr; } set { lr = value; } }
     public Vector3 localScale { get { return ls; } set { ls = value; } }
@@ -85,7 +69,6 @@ public sealed class Transform : Component {
     public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
     public Vector3 forward => rotation * Vector3.forward;
     public Vector3 up => rotation * Vector3.up;
-    public Vector3 right => rotation * Vector3.right;
 
     public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
     public Vector3 InverseTransformPoint(Vector3 p) => Div(Quaternion.Inverse(rotation) * (p - position), lossyScale);

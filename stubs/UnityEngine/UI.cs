@@ -15,8 +15,6 @@ public class Image : Graphic {
 
 public class Text : Graphic {
     public string text = "";
-    public Font font;
-    public int fontSize = 14;
 }
 
 public class Button : Behaviour {
@@ -33,7 +31,6 @@ public class Toggle : Behaviour {
     public class ToggleEvent {
         readonly List<Action<bool>> listeners = new List<Action<bool>>();
         public void AddListener(Action<bool> call) { listeners.Add(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(bool value) {
             foreach (Action<bool> l in listeners.ToArray()) {
                 try {
