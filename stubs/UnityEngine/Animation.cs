@@ -44,11 +44,10 @@ public class Animation : Behaviour {
             return;
         AnimationClip c = cur;
         t += Time.deltaTime;
-        WrapMode w = wrapMode;
         float f = c.length > 0 ? t / c.length : 1;
-        if (w == WrapMode.Loop || w == WrapMode.PingPong) {
+        if (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong) {
             f %= 1;
-            if (w == WrapMode.PingPong && (int)(t / c.length) % 2 == 1)
+            if (wrapMode == WrapMode.PingPong && (int)(t / c.length) % 2 == 1)
                 f = 1 - f;
         } else if (f >= 1) {
             if (c.endLocalRotation.HasValue)

@@ -47,7 +47,7 @@ public struct RaycastHit {
 
 public static class Physics {
     // Pairs in contact, by the two colliders' ids.
-    internal static Dictionary<long, Collider[]> contacts = new();
+    internal static HashSet<long> contacts = new();
 
     internal static void Step() {
         foreach (Rigidbody rb in Engine.bodies.ToArray())
@@ -56,18 +56,17 @@ public static class Physics {
         var live = Engine.colliders.FindAll(c => c.Live);
         var pos = live.ConvertAll(c => c.Center);
         var rbs = live.ConvertAll(c => c.attachedRigidbody);
-        var now = new Dictionary<long, Collider[]>();
+        var now = new HashSet<long>();
         var events = new List<Collider[]>();
         for (int i = 0; i < live.Count; i++)
             for (int j = 0; j < live.Count && (object)rbs[i] != null; j++) {
                 Collider a = live[i], b = live[j];
                 float r = a.Radius + b.Radius;
                 long key = (long)Math.Min(a.id, b.id) << 32 | (uint)Math.Max(a.id, b.id);
-                if (ReferenceEquals(rbs[i], rbs[j]) || (pos[i] - pos[j]).sqrMagnitude >= r * r || now.ContainsKey(key))
+                if (ReferenceEquals(rbs[i], rbs[j]) || (pos[i] - pos[j]).sqrMagnitude >= r * r || !now.Add(key))
                     continue;
-                now[key] = new[] { a, b };
-                if (!contacts.ContainsKey(key))
-                    events.Add(now[key]);
+                if (!contacts.Contains(key))
+                    events.Add(new[] { a, b });
             }
         contacts = now;
         foreach (Collider[] p in events) {
