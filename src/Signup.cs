@@ -33,22 +33,25 @@ public class Signup : MonoBehaviour {
     public IEnumerator GetDate() {
         WWW www = new WWW ( ntpUrl );
         yield return www;
-        // Uses the first 10 characters after the first '=' as a seconds timestamp. A response with
-        // no '=' makes the index [1] throw.
-        string dateString = www.text.Split ( '=' )[1].Substring ( 0 , 10 );
-        today = GetTime ( dateString );
+        // Uses the first 10 characters after the first '=' as a seconds timestamp. A failed request
+        // or another answer ends here: today stays unknown and OnSignClick refuses.
+        try {
+            string dateString = www.text.Split ( '=' )[1].Substring ( 0 , 10 );
+            today = GetTime ( dateString );
+        } catch (Exception) {
+            yield break;
+        }
         Debug.Log ( today );
-        // Runs before the keys are read below, so deleted keys fall back to the defaults 0 and
-        // MinValue.
+        // With no stored date, MinValue is parsed back, so it never matches today and a sign-in is
+        // allowed.
+        signData = DateTime.Parse ( PlayerPrefs.GetString ( SignDataPrefs , DateTime.MinValue.ToString ( ) ) );
+        // Runs before the count is read below, so a deleted count falls back to 0.
         if (NeedClean ( )) {
             PlayerPrefs.DeleteKey ( SignNumPrefs );
             PlayerPrefs.DeleteKey ( SignDataPrefs );
         }
 
         signNum = PlayerPrefs.GetInt ( SignNumPrefs , 0 );
-        // With no stored date, MinValue is parsed back, so it never matches today and a sign-in is
-        // allowed.
-        signData = DateTime.Parse ( PlayerPrefs.GetString ( SignDataPrefs , DateTime.MinValue.ToString ( ) ) );
         RefreshView ( );
     }
 
@@ -106,7 +109,7 @@ public class Signup : MonoBehaviour {
     bool NeedClean() {
         DateTime todayMonday = GetMonday ( today );
         DateTime signDataMonday = GetMonday ( signData );
-        return IsOneDay ( todayMonday , signDataMonday );
+        return !IsOneDay ( todayMonday , signDataMonday );
     }
 
     void UserGift() {

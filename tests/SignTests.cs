@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
@@ -76,9 +77,17 @@ public class SignTests : SceneTest {
 
     [Fact]
     public void TheSignClickSignsOnceByTheTimeServersDate() {
-        LaunchNextDay();
-        Thread.Sleep(300);
-        Wait(0.1f);
+        StringWriter log = new StringWriter();
+        TextWriter stderr = Console.Error;
+        Console.SetError(log);
+        try {
+            LaunchNextDay();
+            Thread.Sleep(300);
+            Wait(0.1f);
+        } finally {
+            Console.SetError(stderr);
+        }
+        Assert.DoesNotContain("Exception", log.ToString());
         Do("sign.OnSignClick");
         Assert.False(PlayerPrefs.HasKey(Signup.SignNumPrefs));
         Assert.Equal(GameControl.GameState._Preparing, gc.state);
@@ -98,5 +107,33 @@ public class SignTests : SceneTest {
         Assert.True(gc.signmodule.toggles[0].isOn);
         Do("sign.OnSignClick");
         Assert.Equal(1, PlayerPrefs.GetInt(Signup.SignNumPrefs));
+    }
+
+    // Progress of an earlier week is cleared at launch; this week's stays.
+    [Fact]
+    public void TheSignClickCountsTheDaysOfThisWeekOnly() {
+        TcpListener server = TimeServer.Start(ProxyPort);
+        try {
+            PlayerPrefs.SetInt(Signup.SignNumPrefs, 7);
+            PlayerPrefs.SetString(Signup.SignDataPrefs, DateTime.Today.AddDays(-7).ToString());
+            LaunchNextDay();
+            for (int i = 0; i < 100 && PlayerPrefs.HasKey(Signup.SignNumPrefs); i++) {
+                Thread.Sleep(20);
+                Wait(0.1f);
+            }
+            Do("sign.OnSignClick");
+            Assert.Equal(1, PlayerPrefs.GetInt(Signup.SignNumPrefs));
+
+            PlayerPrefs.SetInt(Signup.SignNumPrefs, 2);
+            LaunchNextDay();
+            for (int i = 0; i < 100 && !gc.signmodule.toggles[1].isOn; i++) {
+                Thread.Sleep(20);
+                Wait(0.1f);
+            }
+        } finally {
+            server.Stop();
+        }
+        Do("sign.OnSignClick");
+        Assert.Equal(2, PlayerPrefs.GetInt(Signup.SignNumPrefs));
     }
 }
