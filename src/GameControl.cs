@@ -794,12 +794,12 @@ public class GameControl : MonoBehaviour {
     }
 
     public void OnGamingTouch() {
-        // Taps are ignored in three cases: outside the _Normal and _Stop player states, while buff
-        // bit 32, 128 or 256 is set, or while a rotation clip is still playing. This keeps
-        // rotations from overlapping.
+        // Taps are ignored in three cases: outside the _Normal and _Stop player states, while the
+        // _Freeze, _Forward or _Backward buff is set, or while a rotation clip is still playing.
+        // This keeps rotations from overlapping.
         if (player.GetComponent<PlayerScript>().state != PlayerScript.PlayerState._Normal && player.GetComponent<PlayerScript>().state != PlayerScript.PlayerState._Stop)
             return;
-        if (((int)player.GetComponent<PlayerScript>().buffState & 32)>0 || ((int)player.GetComponent<PlayerScript>().buffState & 128) > 0 || ((int)player.GetComponent<PlayerScript>().buffState & 256) > 0)
+        if ((player.GetComponent<PlayerScript>().buffState & PlayerScript.BuffState._Freeze) > 0 || (player.GetComponent<PlayerScript>().buffState & PlayerScript.BuffState._Forward) > 0 || (player.GetComponent<PlayerScript>().buffState & PlayerScript.BuffState._Backward) > 0)
             return;
         if (floorAnim.isPlaying)
             return;
@@ -813,15 +813,14 @@ public class GameControl : MonoBehaviour {
             List<WallScript> walls = player.GetComponent<PlayerScript>().trickNumWalls;
             for (int i = 0; i < walls.Count; i++) {
                 WallScript tw = walls[i];
-                int tempTerms = --tw.trickNum;
-                int temp = tempTerms;
+                int temp = --tw.trickNum;
                 walls[i].showTrickNum.GetComponent<SpriteRenderer>().sprite = numberSp[temp];
 
                 if (temp == 0) {
                     for (int j = 0; j < 4; j++) {
-                        WallScript twjj = player.GetComponent<PlayerScript>().trickNumWalls[j];
-                        Destroy(twjj.showTrickNum);
-                        twjj.PlayShrink();
+                        WallScript trickWall = player.GetComponent<PlayerScript>().trickNumWalls[j];
+                        Destroy(trickWall.showTrickNum);
+                        trickWall.PlayShrink();
                     }
                     player.GetComponent<PlayerScript>().bStartPlayTrick = false;
                     break;
